@@ -1,0 +1,22 @@
+using System;
+
+namespace GrowthControl
+{
+#if WINDOWS || XBOX || LINUX || MAC
+    /// <summary>
+    /// The main class.
+    /// </summary>
+    public static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            using (Game1 game = new Game1())
+                game.Run();
+        }
+    }
+#endif
+}
