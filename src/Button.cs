@@ -35,9 +35,10 @@ namespace GrowthControl
         {
             if (InputController.LeftPress() && MouseHover())
                 prepressed = true;
-            // prepressed is never reset, so after one press on the button any later release over
-            // it counts as a click.
-            return InputController.LeftRelease() && MouseHover() && prepressed;
+            bool pressed = InputController.LeftRelease() && MouseHover() && prepressed;
+            if (InputController.LeftRelease())
+                prepressed = false;
+            return pressed;
         }
 
         public void Draw()

@@ -1,7 +1,7 @@
+using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
 
@@ -10,7 +10,7 @@ namespace GrowthControl
     /// <summary>
     /// This is the main type for your game
     /// </summary>
-    public class Game1 : Microsoft.Xna.Framework.Game
+    public partial class Game1 : Microsoft.Xna.Framework.Game
     {
         GraphicsDeviceManager graphics;
         SpriteBatch spriteBatch;
@@ -43,6 +43,8 @@ namespace GrowthControl
             graphics.SynchronizeWithVerticalRetrace = true;
             graphics.PreferMultiSampling = true;
             graphics.ApplyChanges();
+            OnResize(Window, EventArgs.Empty);
+            Window.ClientSizeChanged += OnResize;
 
             IsMouseVisible = true;
             // Variable timestep: per-frame counters such as the AI timer and connection animation

@@ -140,7 +140,7 @@ namespace GrowthControl
         }
 
         /// <summary>
-        /// Places a node at random within 150 units of the home, linking it on each try.
+        /// Places a node at random within 150 units of the home, then links it to the home.
         /// </summary>
         private void PutClose(Node node, NodeHome start)
         {
@@ -150,9 +150,8 @@ namespace GrowthControl
             do
             {
                 node.Position = new Vector2(start.Position.X - 150 + myRandom.Next(300), start.Position.Y - 150 + myRandom.Next(300));
-                // A link is made on every attempt, including positions that are then rejected.
-                Connect(start, node);
             } while (InvalidPosition(node.Position) || InvalidConnection(node, start) || node.Position.Y < 30 || node.Position.Y > 1050);
+            Connect(start, node);
 
             node.Owner = start.Owner;
             nodes.Add(node);
@@ -398,6 +397,7 @@ namespace GrowthControl
             foreach (Node node in currentPlayer.Owned)
                 node.Used = false;
             selected = null;
+            AIFailures = 0;
             playerGreen.ShowSupplies();
             playerBrown.ShowSupplies();
         }
@@ -512,8 +512,6 @@ namespace GrowthControl
             }
             if (playerBrown.Attacks == 0 && playerBrown.Growths > 0)
             {
-                // AIFailures is never reset, so once 10000 failed tries pile up the computer ends
-                // every turn without growing.
                 while (AIFailures < 10000)
                 {
                     if (available.Count > 0 && myRandom.Next(2) == 0)
