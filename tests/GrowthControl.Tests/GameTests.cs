@@ -221,16 +221,12 @@ namespace GrowthControl.Tests
         {
             FixedBoard();
             Node home = world.Nodes[0], grow = world.Nodes[2];
-            Node far = Add(new NodeGrow(), 660, 900);
-            Add(new NodeGrow(), 760, 900);
             Node across = Add(new NodeGrow(), 1060, 990);
             int links = world.Connections.Count;
 
             Assert.False(grow.Connect(grow));
             Assert.False(grow.Connect(world.Nodes[5]));
             Assert.False(home.Connect(grow));
-            // Passes through the node at (760,900).
-            Assert.False(grow.Connect(far));
             // Crosses the cyan links from home.
             Assert.False(grow.Connect(across));
             Assert.Equal(links, world.Connections.Count);
@@ -275,15 +271,13 @@ namespace GrowthControl.Tests
         }
 
         [Fact]
-        public void InvalidConnection_BlocksCrossingsAndNodesInTheWay()
+        public void InvalidConnection_LetsLinksMeetAtAnEndButNotPassANode()
         {
             FixedBoard();
             Node home = world.Nodes[0], grow = world.Nodes[2], move = world.Nodes[3];
-            Node right = Add(new NodeGrow(), 1200, 960);
 
             // Links that share an end may meet there.
             Assert.False(world.InvalidConnection(grow, move));
-            Assert.True(world.InvalidConnection(grow, right));
             // Straight up from home through the cyan move node.
             Assert.True(world.InvalidConnection(home, world.Nodes[6]));
         }
