@@ -42,8 +42,8 @@ namespace GrowthControl
                 else
                 {
                     // Screen ratio is taller than the game ratio, or exactly the game ratio. Fit to width, letter-box
-                    Height = (int)((float)bbHeight - ((bbHeight / 3f) * 2f));
-                    Width = (int)(Height * idealAspectRatio);
+                    Width = bbWidth;
+                    Height = (int)(Width / idealAspectRatio);
                     X = 0;
                     Y = (bbHeight - Height) / 2;
                 }

@@ -124,6 +124,9 @@ namespace GrowthControl.Tests
             Assert.NotNull(GameInterface.world);
             // OnResize hands the window size to the mouse mapping and draw scaling.
             Assert.Equal(new Vector2(1280, 720), GameServices.resolution);
+            // A 4:3 back buffer is fitted to its width and letter-boxed.
+            AcceptableViewport viewport = new AcceptableViewport(1024, 768, true);
+            Assert.Equal(new Rectangle(0, 96, 1024, 576), new Rectangle(viewport.X, viewport.Y, viewport.Width, viewport.Height));
         }
 
         [Fact]
