@@ -167,7 +167,7 @@ namespace GrowthControl
 
             // A field already packed with 80-unit gaps could make the placement loop below spin
             // for a long time.
-            for (int i0 = 0; i0 < 80; i0++)
+            for (int i = 0; i < 80; i++)
             {
                 int type = myRandom.Next(4);
                 Node newNode;
