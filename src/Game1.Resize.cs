@@ -27,7 +27,7 @@ namespace GrowthControl
             if (preserveAspectRatio)
             {
                 // Resize to maintain aspect ratio
-                var screenAspectRatio = (float)bbWidth / (float)bbHeight;
+                var screenAspectRatio = (float)bbWidth / bbHeight;
                 var idealAspectRatio = 16f / 9f;
 
                 if (screenAspectRatio > idealAspectRatio)

@@ -100,7 +100,7 @@ namespace GrowthControl
                     {
                         Vector2 randomDirection = new Vector2(-500 + rand.Next(1000), -500 + rand.Next(1000));
                         randomDirection.Normalize();
-                        particles.Add(new Particle(position, randomDirection * (float)(rand.Next(1000)), color, this));
+                        particles.Add(new Particle(position, randomDirection * rand.Next(1000), color, this));
                     }
                 }
                 // The bounds are the 1920 by 1080 design area plus a 30-pixel margin.
