@@ -19,7 +19,7 @@ namespace GrowthControl
         public Instructions()
         {
             buttonBack = new Button(new Vector2(960, 1000), "Back");
-            instructionsPlayer = new Player(new Microsoft.Xna.Framework.Color(0.1f, 0.7f, 0.7f));
+            instructionsPlayer = new Player(new Color(0.1f, 0.7f, 0.7f));
             nodeGrow = new NodeGrow();
             nodeMove = new NodeMove();
             nodeAttack = new NodeAttack();
@@ -66,28 +66,28 @@ namespace GrowthControl
         public void Draw()
         {
             string text = "Left click on any of your (cyan) nodes to select it.";
-            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(100, 70), new Microsoft.Xna.Framework.Color(255, 255, 255));
+            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(100, 70), new Color(255, 255, 255));
 
             text = "Connection node. Provides one connection action per turn. \nTo connect nodes, select a node and then right click on friendly or neutral node.\nConnections can't pass through nodes or cross other connections.\nEach node can have as many connections as you can fit there.";
-            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 140), new Microsoft.Xna.Framework.Color(255, 255, 255));
+            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 140), new Color(255, 255, 255));
 
             text = "Movement node. Provides one movement action per turn.\nTo move a node, select it and then right click on it.\nOnce in move mode, left click to confirm, right click to cancel.\nNodes can't touch other nodes and connection rules apply.";
-            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 300), new Microsoft.Xna.Framework.Color(255, 255, 255));
+            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 300), new Color(255, 255, 255));
 
             text = "Attack node. Provides one attack per turn.\nSelect it and right click on an empty spot to fire in that direction.\nProjectiles break any enemy connections they touch, but are blocked by nodes.";
-            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 460), new Microsoft.Xna.Framework.Color(255, 255, 255));
+            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 460), new Color(255, 255, 255));
 
             text = "Supply node. Determines how many nodes you can have connected.\nEach provides supplies for itself and 3 other nodes.\nLit up triangles represent free supply, dark ones represent supplies in use.\nWithout supplies, you can only connect to supply nodes.";
-            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 590), new Microsoft.Xna.Framework.Color(255, 255, 255));
+            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 590), new Color(255, 255, 255));
 
             text = "Home node. The goal of each player is to break all connections originating from it.\nIt provides 5 supplies (represented by edge triangles) and is immovable. To end your turn, select it and right click on it.";
-            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 750), new Microsoft.Xna.Framework.Color(255, 255, 255));
+            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(180, 750), new Color(255, 255, 255));
 
             text = "Whenever a node's action is expended, it turns dark.\nA node with no connections is neutral (grey) and can be captured.\nWhen a cluster is disconnected from home node, all nodes with only one connection are disconnected every turn.";
-            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(100, 860), new Microsoft.Xna.Framework.Color(255, 255, 255));
+            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(100, 860), new Color(255, 255, 255));
 
             text = "Press F1 to show this screen during game.";
-            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(1300, 30), new Microsoft.Xna.Framework.Color(255, 255, 255));
+            GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(1300, 30), new Color(255, 255, 255));
 
             buttonBack.Draw();
 

@@ -76,10 +76,10 @@ namespace GrowthControl
             {
                 string text = "GROWTH CONTROL";
                 Vector2 position = new Vector2(960 - GameInterface.titleFont.MeasureString(text).X * 0.5f, 100);
-                GameServices.spriteBatch.DrawString(GameInterface.titleFont, text, position, new Microsoft.Xna.Framework.Color(255, 255, 255));
+                GameServices.spriteBatch.DrawString(GameInterface.titleFont, text, position, new Color(255, 255, 255));
 
                 text = "Created by Jane Doe\nfor Ludum Dare 34\nwww.studio.example";
-                GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(30, 970), new Microsoft.Xna.Framework.Color(0.7f, 0.7f, 0.7f));
+                GameServices.spriteBatch.DrawString(GameInterface.smallFont, text, new Vector2(30, 970), new Color(0.7f, 0.7f, 0.7f));
 
                 buttonSolo.Draw();
                 buttonSoloHard.Draw();

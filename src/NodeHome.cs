@@ -64,7 +64,7 @@ namespace GrowthControl
             {
                 if (owner == null)
                 {
-                    supplyGraphics[i].Draw(new Microsoft.Xna.Framework.Color(127, 127, 127));
+                    supplyGraphics[i].Draw(new Color(127, 127, 127));
                 }
                 else if (i < freeSupplies)
                 {

@@ -118,7 +118,7 @@ namespace GrowthControl
             }
         }
 
-        public Player(Microsoft.Xna.Framework.Color setColor)
+        public Player(Color setColor)
         {
             color = setColor;
             home = new NodeHome();
